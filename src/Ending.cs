@@ -43,6 +43,7 @@ public class Ending : MonoBehaviour
             GetComponent<BoxCollider2D>().enabled = false;
 
             Camera.main.GetComponent<CameraFollow>().endingScene = true;
+            Camera.main.GetComponent<CameraFollow>().endingTarget = cameraTarget;
 
             player = collider.gameObject;
             rigidbody2d = player.GetComponent<Rigidbody2D>();
