@@ -574,11 +574,10 @@ namespace UnityEngine
     {
         float level = 1;
         public AudioClip clip;
-        public bool isPlaying { get; private set; }
 
         /// <summary>Clamped to 0..1.</summary>
         public float volume { get => level; set => level = Mathf.Clamp01(value); }
-        public void Play() => isPlaying = true;
+        public void Play() { }
         public void PlayOneShot(AudioClip clip, float volumeScale = 1) { }
     }
 
