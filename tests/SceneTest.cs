@@ -29,11 +29,12 @@ public abstract class SceneTest
 
     protected static bool Unlocked(string user, int trophy) => Trophies.Unlocked.TryGetValue(user, out var ids) && ids.Contains(trophy);
 
-    /// <summary>Loads the scene and runs its first frame.</summary>
-    protected static void Load(int index)
+    /// <summary>Loads the scene, lets the test change what it built, and runs its first frame.</summary>
+    protected static void Load(int index, Action built = null)
     {
         SceneManager.LoadScene(index);
         Engine.Frame();
+        built?.Invoke();
         Engine.Frame();
     }
 
