@@ -113,8 +113,6 @@ namespace UnityEngine
             copy.transform.position = position;
             return copy as T;
         }
-
-        public override string ToString() => name;
     }
 
     public class GameObject : Object
@@ -323,7 +321,6 @@ namespace UnityEngine
         public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
         public override bool Equals(object o) => o is Vector2 v && this == v;
         public override int GetHashCode() => HashCode.Combine(x, y);
-        public override string ToString() => $"({x:F2}, {y:F2})";
     }
 
     public struct Vector3
