@@ -55,7 +55,7 @@ public class LevelTests : SceneTest
     public void CameraFollowsPastTheBufferWithinTheBoundsThenPansForTheEnding()
     {
         Load(3);
-        Player.GetComponent<Player_Movement>().enabled = false;
+        Movement.enabled = false;
         Body.isKinematic = true;
         var camera = Camera.main.transform;
         var start = camera.position;
@@ -123,7 +123,7 @@ public class LevelTests : SceneTest
         float start = Player.transform.position.x;
         Scenes.Trigger(Player, ending.gameObject);
         var follow = Cam<CameraFollow>();
-        Assert.Equal((false, false, true, false, true), (Manager.canMove, Manager.canChirp, follow.endingScene, Cam<Pause>().canPause, Player.GetComponent<Player_Movement>().facingRight));
+        Assert.Equal((false, false, true, false, true), (Manager.canMove, Manager.canChirp, follow.endingScene, Cam<Pause>().canPause, Movement.facingRight));
         Assert.Same(ending.cameraTarget, follow.endingTarget);
 
         Scenes.Run(14.3f);

@@ -3,7 +3,6 @@ using Xunit;
 
 public class ObjectsTests : SceneTest
 {
-    static Player_Movement Movement => Player.GetComponent<Player_Movement>();
     static Rigidbody2D BodyOf(GameObject go) => go.GetComponent<Rigidbody2D>();
 
     static GameObject Pad<T>(float x) where T : MonoBehaviour

@@ -3,8 +3,6 @@ using Xunit;
 
 public class PlayerTests : SceneTest
 {
-    static Player_Movement Movement => Player.GetComponent<Player_Movement>();
-
     /// <summary>The level without gravity on the bird, as if it stood on the ground.</summary>
     static void Stand()
     {

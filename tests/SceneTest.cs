@@ -41,6 +41,7 @@ public abstract class SceneTest
     protected static T Cam<T>() => Camera.main.GetComponent<T>();
     protected static GameObject Player => GameObject.Find("Player");
     protected static Player_Manager Manager => Player.GetComponent<Player_Manager>();
+    protected static Player_Movement Movement => Player.GetComponent<Player_Movement>();
     protected static Rigidbody2D Body => Player.GetComponent<Rigidbody2D>();
     protected static void Press(string button) { Input.Press(button); Engine.Frame(); }
 }
