@@ -42,7 +42,7 @@ public class FadeInOut : MonoBehaviour
                 AudioListener.volume -= fadeSpeed * Time.deltaTime;
             }
 
-            else if (AudioListener.volume == 0) //When the volume is completley off, play the sound effect we use to fade!
+            else if (!GetComponent<AudioSource>().isPlaying) //When the volume is completley off, play the sound effect we use to fade!
             {
                 GetComponent<AudioSource>().Play();
             }

@@ -23,8 +23,9 @@ public class MusicManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Fades out at fadeSpeed per second, swaps which track is enabled at 0, then fades back in. At
-    /// 0.45 each leg takes about 2.2 s. It relies on volume clamping to hit 0 and 1 exactly.
+    /// Fades out at fadeSpeed per second, swaps which track is enabled at 0, then fades the new one
+    /// in from 0. At 0.45 each leg takes about 2.2 s. It relies on volume clamping to hit 0 and 1
+    /// exactly.
     /// </summary>
     public IEnumerator SwitchMusic()
     {
@@ -44,6 +45,8 @@ public class MusicManager : MonoBehaviour
             {
                 somber.enabled = !somber.enabled;
                 happy.enabled = !happy.enabled;
+                source = somber.enabled ? somber : happy;
+                source.volume = 0;
                 fadingOut = false;
                 fadingIn = true;
             }

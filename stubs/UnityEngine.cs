@@ -574,7 +574,9 @@ namespace UnityEngine
 
         /// <summary>Clamped to 0..1.</summary>
         public float volume { get => level; set => level = Mathf.Clamp01(value); }
-        public void Play() { }
+        /// <summary>Set by Play; with no clip time kept, it stays set.</summary>
+        public bool isPlaying { get; private set; }
+        public void Play() { isPlaying = true; }
         public void PlayOneShot(AudioClip clip, float volumeScale = 1) { }
     }
 

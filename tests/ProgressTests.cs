@@ -163,7 +163,13 @@ public class ProgressTests : SceneTest
         Scenes.Run(1);
         Assert.InRange(music.somber.volume, 0.5f, 0.6f);
         Assert.True(Scenes.RunUntil(() => !music.somber.enabled, 1.4f));
-        Assert.Equal((0f, true), (music.somber.volume, music.happy.enabled));
-        Assert.True(Scenes.RunUntil(() => music.somber.volume == 1, 2.4f));
+        Assert.Equal((0f, true, 0f), (music.somber.volume, music.happy.enabled, music.happy.volume));
+        Assert.True(Scenes.RunUntil(() => music.happy.volume == 1, 2.4f));
+        Engine.Frame();
+        Assert.Equal(0f, music.somber.volume);
+
+        music.StartCoroutine(music.SwitchMusic());
+        Scenes.Run(1);
+        Assert.InRange(music.happy.volume, 0.5f, 0.6f);
     }
 }
