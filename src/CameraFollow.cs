@@ -40,7 +40,7 @@ public class CameraFollow : MonoBehaviour
                 // Half the view width is the ortho size times the aspect ratio. For example, size
                 // 5 at 16:9 gives about 8.9 units, so the Bounds box must be wider than about
                 // 17.8.
-                var camSize = Camera.main.orthographicSize * ((float)Screen.width / (float)Screen.height);
+                var camSize = Camera.main.orthographicSize * ((float)Screen.width / Screen.height);
 
                 //The first Clamp handles the X axis of our camera and the second one Y
                 transform.localPosition = new Vector3(Mathf.Clamp(transform.localPosition.x, min.x + camSize, max.x - camSize), Mathf.Clamp(transform.localPosition.y, min.y + Camera.main.orthographicSize, max.y - Camera.main.orthographicSize), transform.localPosition.z);

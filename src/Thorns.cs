@@ -2,11 +2,6 @@ using UnityEngine;
 
 public class Thorns : MonoBehaviour
 {
-    public Thorns()
-    {
-
-    }
-
 	void Start ()
     {
 	}
